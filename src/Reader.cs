@@ -1521,7 +1521,7 @@ namespace TALLENEX.DstvReader
             MapBendDataToCam(data, currentPiece);
 
             // for TEE sections we need remap the data from Dstv to the Cam conventions
-            if (currentPiece.PieceSection.Shape == "TEE")
+            if (currentPiece.Section.Shape == "TEE")
             {
                 ModifyTeeFromDstv(currentPiece);
             }
@@ -1591,7 +1591,7 @@ namespace TALLENEX.DstvReader
         // 2.  Fix up the Y coordinates of profile points, sections holes and fittings.
         private void ModifyTeeFromDstv(Piece currentPiece)
         {
-            if (currentPiece.PieceSection.Shape != "TEE")
+            if (currentPiece.Section.Shape != "TEE")
             {
                 return;
             }

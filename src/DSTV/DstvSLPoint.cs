@@ -1,0 +1,19 @@
+using TALLENEX.StruCam;
+
+namespace TALLENEX.DstvReader.DSTV
+{
+    public class DstvSLPoint
+    {
+        public Face Face { get; set; }
+
+        public double X { get; set; }
+
+        public double Y { get; set; }
+
+        public DimensionReference DimensionReference { get; set; }
+
+        public DstvUtility.SLPowerCode Power { get; set; }
+
+        public double Radius { get; set; }
+    }
+}
