@@ -1011,9 +1011,8 @@ namespace TALLENEX.DstvReader
                 }
             }
 
-            // This check allows three numbers, but the text height reads the fourth. Everything
-            // after the fourth number is the stamp text.
-            if (matchString.Count >= 3)
+            // Everything after the fourth number is the stamp text.
+            if (matchString.Count >= 4)
             {
                 stamp.X = Convert.ToDouble(matchString[0].Value, CultureInfo.InvariantCulture);
                 int currentPosition = matchString[0].Index + matchString[0].Length;
