@@ -399,6 +399,8 @@ namespace TALLENEX.DstvReader
                     else
                         foundData = GetNextBlock(markTypes, out scribeType);
                 }
+                else
+                    foundData = false;
             }
         }
 
@@ -453,6 +455,8 @@ namespace TALLENEX.DstvReader
                     else
                         foundData = GetNextBlock(blockType);
                 }
+                else
+                    foundData = false;
             }
         }
 
@@ -491,6 +495,8 @@ namespace TALLENEX.DstvReader
                     else
                         foundData = GetNextBlock(blockType);
                 }
+                else
+                    foundData = false;
             }
         }
 
@@ -692,6 +698,8 @@ namespace TALLENEX.DstvReader
                     else
                         foundData = GetNextBlock(blockType);
                 }
+                else
+                    foundData = false;
             }
         }
 
@@ -819,6 +827,8 @@ namespace TALLENEX.DstvReader
                     else
                         foundData = GetNextBlock(BOBLOCK);
                 }
+                else
+                    foundData = false;
             }
 
             TidyCounterSunkHoles(data.Holes);
@@ -860,7 +870,8 @@ namespace TALLENEX.DstvReader
                              nextHole.TypeOfHole == DSTV.DstvHole.HoleType.CounterSunk)
                     {
                         nextHole.Diameter = hole.Diameter;
-                        holesToRemove.Add(i);
+                        if (!holesToRemove.Contains(i))
+                            holesToRemove.Add(i);
                     }
                 }
             }

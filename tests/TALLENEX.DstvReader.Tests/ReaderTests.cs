@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using TALLENEX.DstvReader.DSTV;
 using TALLENEX.StruCam;
 using Xunit;
@@ -59,6 +61,21 @@ namespace TALLENEX.DstvReader.Tests
             Assert.Equal(5.0, slotLine.CutPoint[1].Radius);
             DstvBend bend = Assert.Single(data.BendLines);
             Assert.Equal((190.0, 90.0, 5.0), (bend.YBendAxisEnd, bend.BendAngle, bend.BendRadius));
+        }
+
+        [Theory]
+        [InlineData("BO")]
+        [InlineData("AK")]
+        [InlineData("KO")]
+        [InlineData("SL")]
+        [InlineData("KA")]
+        public void FileEndingOnABlockHeaderIsReadWithoutHanging(string lastLine)
+        {
+            string text = DstvText.Part("B", "1000.00", "BO", "v 100.00o 50.00 22.00", lastLine).Replace("\nEN\n", "\n");
+            Task<DstvData> read = Task.Run(() => DstvText.ProcessAsDstvFile(text));
+
+            Assert.True(read.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Single(read.Result.Holes);
         }
 
         [Fact]
