@@ -10,7 +10,6 @@ using DimensionReference = TALLENEX.StruCam.DimensionReference;
 using System.Globalization;
 
 using TALLENEX.StruCam;
-using GeoUtility = TALLENEX.StruCam.Utility.Utility;
 
 
 namespace TALLENEX.DstvReader
@@ -304,7 +303,7 @@ namespace TALLENEX.DstvReader
         /// of the first point. A contour is stored only when a new block header ends it, so marks
         /// running to the end of the file are not stored. A bad SI line stops all mark reading.
         /// </summary>
-        private void ProcessScribeBlocks_KO_PU_SI(DSTV.DstvData mDSTVData)
+        private void ProcessScribeBlocks_KO_PU_SI(DSTV.DstvData dstvData)
         {
             CurrentLineNumber = 0;
             List<string> markTypes = new List<string> { KOBLOCK, "PU", SIBLOCK };
@@ -333,7 +332,7 @@ namespace TALLENEX.DstvReader
                                 DSTV.DstvStamp stamp = new DSTV.DstvStamp();
                                 if (ProcessSILine(currentLine, stamp))
                                 {
-                                    mDSTVData.StampLists.Add(stamp);
+                                    dstvData.StampLists.Add(stamp);
                                     if (activeCommentBlock != null)
                                     {
                                         activeCommentBlock.ItemsInBlock.Add(stamp);
@@ -385,7 +384,7 @@ namespace TALLENEX.DstvReader
                             if (reachedNewGroup)
                             {
                                 scribeContour.Face = face;
-                                mDSTVData.MarkContours.Add(scribeContour);
+                                dstvData.MarkContours.Add(scribeContour);
                                 if (activeCommentBlock != null)
                                 {
                                     activeCommentBlock.ItemsInBlock.Add(scribeContour);
@@ -404,7 +403,7 @@ namespace TALLENEX.DstvReader
             }
         }
 
-        private void ProcessSLBlock(DSTV.DstvData mDSTVData)
+        private void ProcessSLBlock(DSTV.DstvData dstvData)
         {
             CurrentLineNumber = 0;
             string blockType = "SL";
@@ -446,7 +445,7 @@ namespace TALLENEX.DstvReader
                         if (reachedNewGroup)
                         {
                             slotLine.Face = face;
-                            mDSTVData.SlotLines.Add(slotLine);
+                            dstvData.SlotLines.Add(slotLine);
                         }
                     }
 
@@ -460,7 +459,7 @@ namespace TALLENEX.DstvReader
             }
         }
 
-        private void ProcessKABlocks(DSTV.DstvData mDSTVData)
+        private void ProcessKABlocks(DSTV.DstvData dstvData)
         {
             CurrentLineNumber = 0;
             string blockType = "KA";
@@ -479,7 +478,7 @@ namespace TALLENEX.DstvReader
                             DSTV.DstvBend bend = new DSTV.DstvBend();
                             if (ProcessKALine(currentLine, bend))
                             {
-                                mDSTVData.BendLines.Add(bend);
+                                dstvData.BendLines.Add(bend);
                             }
                             else
                                 return;
@@ -616,7 +615,7 @@ namespace TALLENEX.DstvReader
             return true;
         }
 
-        private void ProcessContourBlocks(DSTV.DstvData mDSTVData, DSTV.DstvContour.ContourType contourType)
+        private void ProcessContourBlocks(DSTV.DstvData dstvData, DSTV.DstvContour.ContourType contourType)
         {
             CurrentLineNumber = 0;
             string blockType = string.Empty;
@@ -684,11 +683,11 @@ namespace TALLENEX.DstvReader
                             contour.TypeOfContour = contourType;
                             if (contourType == DSTV.DstvContour.ContourType.External)
                             {
-                                mDSTVData.ExternalContours.Add(contour);
+                                dstvData.ExternalContours.Add(contour);
                             }
                             else if (contourType == DSTV.DstvContour.ContourType.Internal)
                             {
-                                mDSTVData.InternalContours.Add(contour);
+                                dstvData.InternalContours.Add(contour);
                             }
                         }
                     }
@@ -897,7 +896,7 @@ namespace TALLENEX.DstvReader
 
             //Face can be the first character
             if ((currentLine.IndexOfAny(faceChars) == 0) &&
-                GeoUtility.ConvertFaceToDSTVFace((currentLine[0]), out StruCam.Face face))
+                Utility.ConvertFaceToDSTVFace((currentLine[0]), out StruCam.Face face))
                 hole.Face = face;
 
             MatchCollection matchString = Regex.Matches(trimmedLine, TOMATCH);
@@ -1447,7 +1446,7 @@ namespace TALLENEX.DstvReader
             if (matchString.Count >= 2)
             {
                 //first value is a face reference.  
-                valid = GeoUtility.ConvertFaceToDSTVFace(localCurrentLine[0], out StruCam.Face face);
+                valid = Utility.ConvertFaceToDSTVFace(localCurrentLine[0], out StruCam.Face face);
                 if (valid)
                 {
                     scribePoint.Face = face;
@@ -1629,11 +1628,11 @@ namespace TALLENEX.DstvReader
 
                 for (int i = 0; i < profile.ProfilePoints.Count; i++)
                 {
-                    StruCam.ProfilePoint ProfilePoint = profile.ProfilePoints[i];
-                    ProfilePoint.Face = camFace;
+                    StruCam.ProfilePoint profilePoint = profile.ProfilePoints[i];
+                    profilePoint.Face = camFace;
                     if (reversePts)
                     {
-                        ProfilePoint.Point.Y = faceDepth - ProfilePoint.Point.Y;
+                        profilePoint.Point.Y = faceDepth - profilePoint.Point.Y;
                     }
                 }
 
@@ -1942,8 +1941,8 @@ namespace TALLENEX.DstvReader
 
                     DSTV.DstvContourPoint endRadiusPoint = currentContour.ContourPoints[nextPosition];
 
-                    DSTV.DstvUtility.NotchType Notch = endRadiusPoint.Notch;
-                    switch (Notch)
+                    DSTV.DstvUtility.NotchType notch = endRadiusPoint.Notch;
+                    switch (notch)
                     {
                         // A flat notch point sits between the two arc ends and is skipped, so the
                         // arc runs to the point after it. Going past the last index wraps to index
