@@ -1056,7 +1056,6 @@ namespace TALLENEX.DstvReader
         private bool ProcessContourLine(string currentLine, DSTV.DstvContourPoint contourPoint)
         {
             bool valid = true;
-            double localDouble;
             //Get string of number, there should be 6 seperated by spaces, also may have a letter at the start 
             //Two strings per position
 
@@ -1069,7 +1068,7 @@ namespace TALLENEX.DstvReader
             {
                 if (
                     !double.TryParse(matchString[i].Value, NumberStyles.Any, CultureInfo.InvariantCulture,
-                                     out localDouble))
+                                     out _))
                 {
                     Console.WriteLine("Problem reading double , element %i\n", i);
                     return false;
@@ -1420,7 +1419,6 @@ namespace TALLENEX.DstvReader
         private bool ProcessKOLine(string currentLine, DSTV.DstvScribePoint scribePoint)
         {
             bool valid = true;
-            double localDouble;
             //Get string of number, there should be 2 seperated by spaces, also may have a letter at the start 
             //2 strings per position
 
@@ -1433,7 +1431,7 @@ namespace TALLENEX.DstvReader
             {
                 if (
                     !double.TryParse(matchString[i].Value, NumberStyles.Any, CultureInfo.InvariantCulture,
-                                     out localDouble))
+                                     out _))
                 {
                     Console.WriteLine("Problem reading double , element %i\n", i);
                     scribePoint = null;
@@ -2096,12 +2094,9 @@ namespace TALLENEX.DstvReader
                         proposedDivisions = 5;
                     }
 
-
-                    int divisions = proposedDivisions;
-
-                    for (int j = 0; j < divisions; j++)
+                    for (int j = 0; j < proposedDivisions; j++)
                     {
-                        double angle = startAngle + (((j) * totalAngle) / divisions);
+                        double angle = startAngle + (((j) * totalAngle) / proposedDivisions);
                         double x1 = xCenterArc + (Math.Abs(radius) * Math.Cos(angle));
                         double y1 = yCenterArc + (Math.Abs(radius) * Math.Sin(angle));
                         StruCam.Pair newPair = new StruCam.Pair(x1, y1);
@@ -2115,7 +2110,7 @@ namespace TALLENEX.DstvReader
                         // The first and last arc points are marked as radius edges and the points
                         // in between as arc edges. A full circle gets its closing radius point
                         // added separately below, at angle 0, which matches its start.
-                        if (j == 0 || (j == (divisions - 1) && !semiCircleArc))
+                        if (j == 0 || (j == (proposedDivisions - 1) && !semiCircleArc))
                         {
                             newCamCutPoint.SourceEdgeType = StruCam.ProfilePoint.EdgeType.RadiusEdge;
                         }
@@ -2172,7 +2167,7 @@ namespace TALLENEX.DstvReader
             bool validProfile = true;
             // A profile needs at least four points, and its first and last points must match
             // within 0.002, or it is discarded. The duplicate closing point is then removed.
-            if (max >= 4)
+            if (max >= MINIMUMCONTOURPOINTS)
             {
                 if (Math.Abs(camProfile.ProfilePoints[0].X - camProfile.ProfilePoints[max - 1].X) > 0.002)
                 {
@@ -2287,7 +2282,7 @@ namespace TALLENEX.DstvReader
         private void MapHoleDataToCam(DSTV.DstvData data, Piece currentPiece)
         {
             int slotIdCount = 1;
-            System.Collections.Generic.List<DSTV.DstvHole> unprocessedHoles = new List<DSTV.DstvHole>();
+            List<DSTV.DstvHole> unprocessedHoles = new List<DSTV.DstvHole>();
             unprocessedHoles.AddRange(data.Holes);
 
             // Holes in assembly or workshop comment blocks go into a hole group and are removed
